@@ -1,0 +1,5 @@
+public class Entrainement {
+	public int tempsEntraintementMax;
+	public int tempsEntraintement;
+	public int typePerso;
+}

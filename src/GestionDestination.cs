@@ -1,0 +1,4 @@
+public class GestionDestination {
+	public int ID;
+	public bool actif;
+}

@@ -1,0 +1,1 @@
+public enum TypePerso { Peon, Warrior, Archer, Brut, Gort, Tank, Spy, Mage, Kaz, uniteVolante, TankVehicule, Helicoptere }

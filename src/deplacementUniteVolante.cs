@@ -1,0 +1,5 @@
+using UnityEngine;
+
+public class deplacementUniteVolante : MonoBehaviour {
+	public Vector3 destinationPosition;
+}
