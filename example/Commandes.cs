@@ -121,6 +121,10 @@ public static class Commandes {
 		if(t.GetComponent<GUIText>() != null){
 			ligne += ": "+t.GetComponent<GUIText>().text;
 		}
+		AudioSource source = t.GetComponent<AudioSource>();
+		if(source != null && source.isPlaying && source.loop){
+			ligne += " (plays "+source.clip.name+")";
+		}
 		sortie.WriteLine(ligne);
 		for(int i = 0; i < t.childCount; i++){
 			if(t.GetChild(i).gameObject.activeSelf){

@@ -185,7 +185,7 @@ public static class Scenes {
 		for(int i = 0; i < arbres.Length; i += 2){
 			objet("Arbre"+(i / 2 + 1), null, arbres[i], arbres[i + 1]).tag = "Arbres";
 		}
-		float[] ennemis = { 200, 200, 205, 200, 200, 205 };
+		float[] ennemis = { 160, 40, 165, 40, 160, 45 };
 		for(int i = 0; i < ennemis.Length; i += 2){
 			ControlObjHandler ennemi = ((GameObject)Object.Instantiate(jeu.warrior, new Vector3(ennemis[i], 0, ennemis[i + 1]), Quaternion.identity)).GetComponent<ControlObjHandler>();
 			ennemi.numeroEquipe = 2;
