@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Reflection;
+using System.Text.RegularExpressions;
 using UnityEngine;
 using UnityEngine.StandIn;
 using Object = UnityEngine.Object;
@@ -15,7 +16,12 @@ public static class Commandes {
 	public const float frame = 1f/30;
 
 	public static void Executer (string ligne, TextWriter sortie) {
-		string[] mots = ligne.Split(new char[] { ' ', '\t' }, StringSplitOptions.RemoveEmptyEntries);
+		// A name with spaces is written in quotes: "Main Camera".
+		List<string> liste = new List<string>();
+		foreach(Match m in Regex.Matches(ligne, "\"([^\"]*)\"|\\S+")){
+			liste.Add(m.Groups[1].Success ? m.Groups[1].Value : m.Value);
+		}
+		string[] mots = liste.ToArray();
 		if(mots.Length == 0){
 			return;
 		}
@@ -85,9 +91,9 @@ public static class Commandes {
 		if(type == typeof(GameObject)){
 			return GameObject.Find(texte);
 		}
-		if(type == typeof(Transform)){
+		if(typeof(Component).IsAssignableFrom(type)){
 			GameObject g = GameObject.Find(texte);
-			return g == null ? null : g.transform;
+			return g == null ? null : g.GetComponent(type.Name);
 		}
 		return Convert.ChangeType(texte, type, CultureInfo.InvariantCulture);
 	}
@@ -103,6 +109,9 @@ public static class Commandes {
 		sortie.WriteLine("level "+Application.loadedLevelName);
 		if(Application.loadedLevelName.StartsWith("Niveau")){
 			sortie.WriteLine("gold "+GestionJeu.ressourceOR+" wood "+GestionJeu.ressourceBOIS);
+		}
+		foreach(LigneGL l in Moteur.lignes){
+			sortie.WriteLine("line "+l.debut+" "+l.fin+" "+l.couleur);
 		}
 		foreach(GameObject g in Object.FindObjectsOfType(typeof(GameObject))){
 			if(g.transform.parent == null){

@@ -131,6 +131,14 @@ public static class Scenes {
 		creation.MainGridGenerator = grille;
 		creation.GridObjGridMaterial = new Material("");
 		creation.GridObjGridMaterial.color = new Color(0, 1, 0);
+		// Two objects to hand to the camera's GridObjectCreation, as the build system would: one
+		// on the grid, one half off it.
+		float[] fantomes = { 70, 10, 10, 61, 2.5f, 5 };
+		for(int i = 0; i < fantomes.Length; i += 3){
+			GridObject fantome = objet(i == 0 ? "Fantome" : "FantomeHors", null, fantomes[i], fantomes[i + 1]).AddComponent<GridObject>();
+			fantome.Grid = grille;
+			fantome.Width = fantome.Length = fantomes[i + 2];
+		}
 
 		GameObject g = objet("GestionJeu", null);
 		g.AddComponent<GUIText>();
