@@ -203,10 +203,7 @@ namespace UnityEngine
 
 	public class Texture2D : Object { }
 
-	public struct LayerMask
-	{
-		public int value;
-	}
+	public struct LayerMask { }
 
 	public struct LigneGL
 	{

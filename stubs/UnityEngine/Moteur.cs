@@ -29,7 +29,7 @@ namespace UnityEngine.StandIn
 		static readonly Dictionary<string, Action> scenes = new Dictionary<string, Action>();
 		static readonly Dictionary<string, MethodInfo> methodes = new Dictionary<string, MethodInfo>();
 
-		public static void Noter(string ligne)
+		internal static void Noter(string ligne)
 		{
 			journal.Add(ligne);
 			Console.WriteLine(ligne);
@@ -186,7 +186,7 @@ namespace UnityEngine.StandIn
 
 		/// Calls a script's message by name, as Unity does; an exception is logged and the frame
 		/// goes on.
-		public static void Appeler(Component cible, string message)
+		static void Appeler(Component cible, string message)
 		{
 			Type type = cible.GetType();
 			string cle = type.FullName + "." + message;

@@ -80,9 +80,7 @@ namespace UnityEngine
 
 		internal static void Oublier() { valeurs = null; }
 
-		public static bool HasKey(string key) { return Valeurs.ContainsKey(key); }
 		public static int GetInt(string key, int defaultValue) { int v; return Valeurs.TryGetValue(key, out v) ? v : defaultValue; }
-		public static int GetInt(string key) { return GetInt(key, 0); }
 		public static void SetInt(string key, int value) { Valeurs[key] = value; }
 
 		public static void Save()
