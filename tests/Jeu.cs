@@ -47,10 +47,6 @@ public static class Jeu {
 		Faire("wait "+secondes.ToString(System.Globalization.CultureInfo.InvariantCulture));
 	}
 
-	public static GameObject Objet (string nom) {
-		return GameObject.Find(nom);
-	}
-
 	public static bool Actif (string nom) {
 		return GameObject.Find(nom) != null;
 	}

@@ -5,8 +5,8 @@ using Xunit;
 
 public class MenuTests {
 
-	static bool actif (string nom) { return Jeu.Objet(nom) != null; }
-	static AudioSource musique () { return Jeu.Objet("GestionMusique").GetComponent<AudioSource>(); }
+	static bool actif (string nom) { return GameObject.Find(nom) != null; }
+	static AudioSource musique () { return GameObject.Find("GestionMusique").GetComponent<AudioSource>(); }
 
 	[Fact]
 	public void BootLitLesReglagesEtChargeLeMenuApres01s () {

@@ -109,7 +109,7 @@ public class NiveauTests {
 		Assert.False(GestionJeu.AfficherInfoBatiment);
 		Jeu.Faire("click GestionJeu inverserMenuConstruction");
 		Assert.True(Jeu.Actif("MenuConstruction") && !Jeu.Actif("MenuOrc"));
-		Transform camera = Jeu.Objet("Main Camera").transform;
+		Transform camera = GameObject.Find("Main Camera").transform;
 		camera.position = new Vector3(200, 30, 100);
 		Jeu.Faire("click GestionJeu inverserMenuOrc", "click GestionJeu inverserMenuConstruction", "wait 3");
 		Assert.True(camera.position.x < 86 && camera.position.z < 4);
@@ -193,7 +193,7 @@ public class NiveauTests {
 		Jeu.Niveau1();
 		ControlObjHandler peon = Jeu.Unite(Jeu.Partie().peon, 1, 90, 12);
 		Jeu.Attendre(5);
-		Assert.Matches("^FPS:29 Low:29 Moy:29 /Equipe1:3Equipe2:3 ", Jeu.Objet("GestionJeu").GetComponent<GUIText>().text);
+		Assert.Matches("^FPS:29 Low:29 Moy:29 /Equipe1:3Equipe2:3 ", GameObject.Find("GestionJeu").GetComponent<GUIText>().text);
 		Assert.True(peon.transform.FindChild("Ombre").gameObject.activeSelf);
 		Jeu.Faire("click GestionJeu GestionOmbre", "wait 0.2");
 		Assert.False(peon.transform.FindChild("Ombre").gameObject.activeSelf);

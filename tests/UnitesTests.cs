@@ -70,13 +70,13 @@ public class UnitesTests {
 		foreach(string clip in new string[] { "Orc_Shoot", "Orc_Spellcast" }){
 			ControlObjHandler u = unite(j => clip == "Orc_Shoot" ? j.archer : j.mage, 100, 45);
 			u.allerSurEnemy(seul(100, 80).gameObject);
-			Assert.True(Jeu.AttendreQue(() => Jeu.Objet("Fleche(Clone)") != null));
+			Assert.True(Jeu.AttendreQue(() => GameObject.Find("Fleche(Clone)") != null));
 			Assert.True(u.animation[clip].time > (clip == "Orc_Shoot" ? 1 : 2));
 		}
 
 		ControlObjHandler kaz = unite(j => j.kaz, 100, 70);
 		kaz.allerSurEnemy(seul(100, 80).gameObject);
-		Assert.True(Jeu.AttendreQue(() => Jeu.Objet("Explosion(Clone)") != null));
+		Assert.True(Jeu.AttendreQue(() => GameObject.Find("Explosion(Clone)") != null));
 		Assert.True(kaz.GetComponentInChildren<SphereCollider>().enabled);
 		Jeu.Attendre(0.1f);
 		Assert.False(kaz.actif);
@@ -122,7 +122,7 @@ public class UnitesTests {
 		ControlObjHandler second = Jeu.Unite(jeu.peon, 1, 110, 30);
 		StoredData.tutorial = 3;
 		Jeu.Faire("click "+peon.name+" allerSurObjet TriggerMine", "click "+second.name+" allerSurObjet TriggerMine", "wait 3.5");
-		Assert.Equal(1, Jeu.Objet("TriggerMine").GetComponent<GestionMine>().nbDedans);
+		Assert.Equal(1, GameObject.Find("TriggerMine").GetComponent<GestionMine>().nbDedans);
 		Assert.Equal(4, StoredData.tutorial);
 		Assert.False(peon.actif);
 		Assert.Equal(Mode.WaitDevansMine, second.mode);
@@ -146,8 +146,8 @@ public class UnitesTests {
 		Assert.True(peon.SacBois.activeSelf);
 		Jeu.Faire("click "+peon.name+" EntrerSiege");
 		Assert.Equal(100, GestionJeu.ressourceBOIS);
-		GestionJeu.listArbres.Remove(Jeu.Objet("Arbre1").transform);
-		Object.Destroy(Jeu.Objet("Arbre1"));
+		GestionJeu.listArbres.Remove(GameObject.Find("Arbre1").transform);
+		Object.Destroy(GameObject.Find("Arbre1"));
 		Random.seed = 1;
 		Jeu.Faire("wait 0.1", "click "+peon.name+" AbattreArbre", "wait 5.2", "click "+peon.name+" EntrerSiege");
 		Assert.Equal(150, GestionJeu.ressourceBOIS);
@@ -186,10 +186,10 @@ public class UnitesTests {
 	public void LaCameraDessineLesCasesSousLObjetPlace () {
 		Jeu.Niveau1();
 		GridObject objet = new GameObject("Hute fantome").AddComponent<GridObject>();
-		objet.Grid = Jeu.Objet("Grid").GetComponent<GridGenerator>();
+		objet.Grid = GameObject.Find("Grid").GetComponent<GridGenerator>();
 		objet.Width = objet.Length = 10;
 		objet.transform.position = new Vector3(70, 0, 10);
-		Jeu.Objet("Main Camera").GetComponent<GridObjectCreation>().setCurrentGridObject(objet);
+		GameObject.Find("Main Camera").GetComponent<GridObjectCreation>().setCurrentGridObject(objet);
 		Jeu.Attendre(0.034f);
 		foreach(LigneGL l in Moteur.lignes) 		Assert.Equal(16, Moteur.lignes.Count);
 		Assert.All(Moteur.lignes, l => Assert.Equal(new Color(0, 1, 0), l.couleur));
