@@ -1057,7 +1057,7 @@ public class GestionJeu : MonoBehaviour {
 	void Update()
 	{
 		if (Input.GetKeyDown(KeyCode.Escape)) {
-			scale=1;
+			Time.timeScale = 1.0f;
 			Application.LoadLevel("Menu");
 		}
 		

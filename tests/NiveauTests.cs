@@ -128,8 +128,10 @@ public class NiveauTests {
 		Assert.True(Time.timeSinceLevelLoad > temps);
 		Jeu.Faire("click GestionJeu Pause", "click GestionJeu ReturnToMenu", "wait 0.2");
 		Assert.Equal("Menu", Application.loadedLevelName);
-		Jeu.Faire("click Loading loadLevel1", "wait 0.2", "key Escape");
+		Jeu.Faire("click Loading loadLevel1", "wait 0.2", "click GestionJeu Pause", "key Escape");
 		Assert.Equal("Menu", Application.loadedLevelName);
+		Jeu.Faire("wait 0.2", "click Loading loadLevel1", "wait 0.2");
+		Assert.Equal("Niveau1", Application.loadedLevelName);
 	}
 
 	[Fact]
