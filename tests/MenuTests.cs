@@ -5,7 +5,6 @@ using Xunit;
 
 public class MenuTests {
 
-	static bool actif (string nom) { return GameObject.Find(nom) != null; }
 	static AudioSource musique () { return GameObject.Find("GestionMusique").GetComponent<AudioSource>(); }
 
 	[Fact]
@@ -24,7 +23,7 @@ public class MenuTests {
 		File.WriteAllText(Jeu.preferences, "sound=0\nmusic=1");
 		Jeu.Demarrer(false);
 		Jeu.Faire("wait 0.2", "click InitMenu inverserSettings");
-		Assert.True(actif("SoundOFF") && !actif("SoundON") && actif("MusicON") && !actif("MusicOFF"));
+		Assert.True(Jeu.Actif("SoundOFF") && !Jeu.Actif("SoundON") && Jeu.Actif("MusicON") && !Jeu.Actif("MusicOFF"));
 		Assert.True(musique().isPlaying && musique().loop);
 		Assert.Equal("musiqueMenu", musique().clip.name);
 	}
@@ -32,12 +31,12 @@ public class MenuTests {
 	[Fact]
 	public void LesReglagesSOuvrentEtSeFermentAvecUnClic () {
 		Jeu.Menu();
-		Assert.True(actif("Menu") && !actif("Settings"));
+		Assert.True(Jeu.Actif("Menu") && !Jeu.Actif("Settings"));
 		Jeu.Faire("click InitMenu inverserSettings");
-		Assert.True(!actif("Menu") && actif("Settings"));
+		Assert.True(!Jeu.Actif("Menu") && Jeu.Actif("Settings"));
 		Assert.Contains("InitMenu:clic", Moteur.sons);
 		Jeu.Faire("click InitMenu inverserSettings", "click InitMenu inverserSettings", "click InitMenu fermerSettings");
-		Assert.True(actif("Menu") && !actif("Settings"));
+		Assert.True(Jeu.Actif("Menu") && !Jeu.Actif("Settings"));
 	}
 
 	[Fact]
@@ -46,7 +45,7 @@ public class MenuTests {
 		SoundManager.playClic1();
 		Assert.Contains("SoundManager:clic1", Moteur.sons);
 		Jeu.Faire("click InitMenu inverserSound", "click InitMenu inverserSettings");
-		Assert.True(actif("SoundOFF") && !actif("SoundON"));
+		Assert.True(Jeu.Actif("SoundOFF") && !Jeu.Actif("SoundON"));
 		Assert.Single(Moteur.sons, "InitMenu:clic");
 		Moteur.sons.Clear();
 		SoundManager.playClic1();
@@ -61,7 +60,7 @@ public class MenuTests {
 		Jeu.Menu();
 		Jeu.Faire("click InitMenu inverserMusic", "wait 0.1", "click InitMenu inverserSettings");
 		Assert.False(musique().isPlaying);
-		Assert.True(actif("MusicOFF") && !actif("MusicON"));
+		Assert.True(Jeu.Actif("MusicOFF") && !Jeu.Actif("MusicON"));
 		Assert.Contains("music=0", File.ReadAllText(Jeu.preferences));
 		Jeu.Faire("click InitMenu inverserMusic", "wait 0.1");
 		Assert.True(musique().isPlaying);

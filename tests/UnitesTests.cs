@@ -34,7 +34,9 @@ public class UnitesTests {
 		Assert.True(Jeu.AttendreQue(() => guerrier.adversaire.gameObjectRTS != null, 10));
 		Assert.Equal(2, guerrier.adversaire.gameObjectRTS.GetComponent<ControlObjHandler>().numeroEquipe);
 		ControlObjHandler loin = Jeu.Unite(jeu.warrior, 1, 90, 12);
-		Jeu.AttendreQue(() => false, 0.3f);
+		int id = int.Parse(loin.name.Substring("Player1".Length));
+		Assert.True(Jeu.AttendreQue(() => { lock(GestionJeu.listReponse) return GestionJeu.listReponse.Exists(r => r.ID == id); }));
+		Jeu.Attendre(0.1f);
 		Assert.Null(loin.adversaire.gameObjectRTS);
 	}
 
@@ -191,7 +193,7 @@ public class UnitesTests {
 		objet.transform.position = new Vector3(70, 0, 10);
 		GameObject.Find("Main Camera").GetComponent<GridObjectCreation>().setCurrentGridObject(objet);
 		Jeu.Attendre(0.034f);
-		foreach(LigneGL l in Moteur.lignes) 		Assert.Equal(16, Moteur.lignes.Count);
+		Assert.Equal(16, Moteur.lignes.Count);
 		Assert.All(Moteur.lignes, l => Assert.Equal(new Color(0, 1, 0), l.couleur));
 		Assert.Contains(Moteur.lignes, l => l.debut.x == 65 && l.debut.z == 5 && l.fin.x == 65 && l.fin.z == 10);
 		objet.Width = objet.Length = 5;

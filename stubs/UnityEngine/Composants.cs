@@ -205,12 +205,6 @@ namespace UnityEngine
 
 	public struct LayerMask { }
 
-	public struct LigneGL
-	{
-		public Color couleur;
-		public Vector3 debut, fin;
-	}
-
 	/// Lines only: each pair of vertices is recorded, through the current matrix, in Moteur.lignes.
 	public static class GL
 	{

@@ -32,7 +32,6 @@ namespace UnityEngine
 			GameObject copie = new GameObject(source.name);
 			copies[source] = copie;
 			copie.tag = source.tag;
-			copie.layer = source.layer;
 			copie.SetActive(source.activeSelf);
 			Transform t = copie.transform;
 			copies[source.transform] = t;
@@ -48,7 +47,7 @@ namespace UnityEngine
 			return copie;
 		}
 
-		/// A script copies its public and [SerializeField] fields; an engine component all of its
+		/// A script copies its public fields; an engine component all of its
 		/// own. Fields of other reference types keep what the new instance's initialisers made.
 		static void CopierChamps(Component source, Component copie, Dictionary<Object, Object> copies)
 		{
@@ -58,7 +57,7 @@ namespace UnityEngine
 				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 				{
 					if (f.IsDefined(typeof(NonSerializedAttribute), false) || f.IsInitOnly) continue;
-					if (!moteur && !f.IsPublic && !f.IsDefined(typeof(SerializeField), false)) continue;
+					if (!moteur && !f.IsPublic) continue;
 					object valeur;
 					if (Convertir(f.GetValue(source), f.FieldType, copies, out valeur)) f.SetValue(copie, valeur);
 				}
@@ -68,7 +67,6 @@ namespace UnityEngine
 		static bool Copiable(Type type)
 		{
 			if (type.IsValueType || type == typeof(string) || typeof(Object).IsAssignableFrom(type)) return true;
-			if (type.IsArray) return Copiable(type.GetElementType());
 			return type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>) && Copiable(type.GetGenericArguments()[0]);
 		}
 
@@ -80,18 +78,6 @@ namespace UnityEngine
 			{
 				Object copie;
 				if (copies.TryGetValue((Object)valeur, out copie)) resultat = copie;
-			}
-			else if (valeur is Array)
-			{
-				Array source = (Array)valeur;
-				Array tableau = Array.CreateInstance(type.GetElementType(), source.Length);
-				for (int i = 0; i < source.Length; i++)
-				{
-					object element;
-					Convertir(source.GetValue(i), type.GetElementType(), copies, out element);
-					tableau.SetValue(element, i);
-				}
-				resultat = tableau;
 			}
 			else if (valeur is IList)
 			{

@@ -16,7 +16,6 @@ namespace UnityEngine.StandIn
 		public static readonly List<string> sons = new List<string>();
 		/// The GL lines drawn in the last frame.
 		public static readonly List<LigneGL> lignes = new List<LigneGL>();
-		public static readonly Dictionary<string, bool> collisionsIgnorees = new Dictionary<string, bool>();
 		public static string fichierPreferences = Path.Combine(AppContext.BaseDirectory, "PlayerPrefs.txt");
 		public static bool quitte;
 
@@ -200,5 +199,12 @@ namespace UnityEngine.StandIn
 			try { m.Invoke(cible, null); }
 			catch (TargetInvocationException e) { Noter("Exception " + e.InnerException); }
 		}
+	}
+
+	/// A GL line drawn.
+	public struct LigneGL
+	{
+		public Color couleur;
+		public Vector3 debut, fin;
 	}
 }

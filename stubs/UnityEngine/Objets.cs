@@ -61,7 +61,6 @@ namespace UnityEngine
 		internal readonly List<Component> composants = new List<Component>();
 		bool actif = true;
 		public string tag = "Untagged";
-		public int layer;
 
 		public GameObject(string name)
 		{
@@ -143,7 +142,6 @@ namespace UnityEngine
 		public override string name { get { return go.name; } set { go.name = value; } }
 
 		public T GetComponent<T>() { return go.GetComponent<T>(); }
-		public Component GetComponent(string type) { return go.GetComponent(type); }
 		public T GetComponentInChildren<T>() { return go.GetComponentInChildren<T>(); }
 
 		// Unity 4 shortcuts
@@ -180,17 +178,12 @@ namespace UnityEngine
 		internal IEnumerator routine;
 	}
 
-	public class YieldInstruction { }
-
 	/// Waits in scaled time.
-	public class WaitForSeconds : YieldInstruction
+	public class WaitForSeconds
 	{
 		internal float fin;
 		public WaitForSeconds(float seconds) { fin = Time.time + seconds; }
 	}
-
-	[AttributeUsage(AttributeTargets.Field)]
-	public class SerializeField : Attribute { }
 
 	/// Positions are kept in world space; moving a transform moves its children with it.
 	public class Transform : Component

@@ -47,10 +47,8 @@ namespace UnityEngine
 
 	public static class Physics
 	{
-		public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore)
-		{
-			Moteur.collisionsIgnorees[layer1 + "," + layer2] = ignore;
-		}
+		// The stand-in has no collisions to ignore.
+		public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore) { }
 	}
 
 	/// Kept in the text file Moteur.fichierPreferences, one "key=value" a line.
