@@ -1,9 +1,11 @@
 using System;
 using System.Collections.Generic;
+using System.Diagnostics;
 using System.Globalization;
 using System.IO;
 using System.Reflection;
 using System.Text.RegularExpressions;
+using System.Threading;
 using UnityEngine;
 using UnityEngine.StandIn;
 using Object = UnityEngine.Object;
@@ -35,8 +37,14 @@ public static class Commandes {
 			break;
 		case "wait":
 			int nb = (int)Math.Round(float.Parse(mots[1], CultureInfo.InvariantCulture) * 30);
+			Stopwatch montre = Stopwatch.StartNew();
 			for(int i = 0; i < nb && !Moteur.quitte; i++){
 				Moteur.Frame(frame);
+				// At most ten times faster than real time: GestionJeu's search worker answers in real time.
+				TimeSpan reste = TimeSpan.FromSeconds((i + 1) * frame / 10) - montre.Elapsed;
+				if(reste > TimeSpan.Zero){
+					Thread.Sleep(reste);
+				}
 			}
 			break;
 		case "show":
@@ -110,6 +118,17 @@ public static class Commandes {
 		if(Application.loadedLevelName.StartsWith("Niveau")){
 			sortie.WriteLine("gold "+GestionJeu.ressourceOR+" wood "+GestionJeu.ressourceBOIS);
 		}
+		// The sounds played since the last show, each once with its count.
+		List<string> sons = new List<string>();
+		foreach(string s in Moteur.sons){
+			if(!sons.Contains(s)){
+				sons.Add(s);
+			}
+		}
+		foreach(string s in sons){
+			sortie.WriteLine("sound "+s+" x"+Moteur.sons.FindAll(x => x == s).Count);
+		}
+		Moteur.sons.Clear();
 		foreach(LigneGL l in Moteur.lignes){
 			sortie.WriteLine("line "+l.debut+" "+l.fin+" "+l.couleur);
 		}

@@ -185,6 +185,7 @@ public static class Scenes {
 
 		batiment("QG", -1, 1, 5, 80, 30).tag = "BATCAMP";
 		batiment("Hute", 1, 1, 5, 60, 40);
+		batiment("Sawmill", 2, 1, 0, 95, 35);
 		objet("Depot1", null, 70, 20);
 		objet("Depot2", null, 90, 20);
 		objet("Depot3", null, 110, 20);

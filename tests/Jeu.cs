@@ -84,8 +84,7 @@ public static class Jeu {
 			if(montre.Elapsed.TotalSeconds > secondes){
 				return false;
 			}
-			Moteur.Frame(Commandes.frame);
-			System.Threading.Thread.Sleep(2);
+			Faire("wait 0.034");
 		}
 		return true;
 	}

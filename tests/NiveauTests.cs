@@ -73,12 +73,16 @@ public class NiveauTests {
 		Assert.Equal(270, GestionJeu.ressourceOR);
 		Assert.True(Jeu.Actif("MenuConstruction"));
 		GestionJeu.ressourceOR = GestionJeu.ressourceBOIS = 1000;
-		new GameObject("Sawmill").AddComponent<ControlBatimentHandler>().typeObjet = 2;
-		Jeu.Faire("wait 0.034", "click GestionJeu construireSawMill");
+		Jeu.Faire("click GestionJeu construireSawMill");
 		Assert.Equal(1000, GestionJeu.ressourceOR);
 		Jeu.Faire("click GestionJeu construireForge");
 		Assert.Equal(795, GestionJeu.ressourceOR);
 		Assert.Equal(4, GestionJeu.BuildBat);
+		Jeu.Faire("click "+Jeu.Batiment(2).name+" OnMouseDown", "wait 0.3");
+		Assert.Equal("SAWMILL", Jeu.Texte("BatimentName"));
+		Jeu.Faire("click GestionJeu deleteBatiment", "wait 0.1", "click GestionJeu construireSawMill");
+		Assert.Equal(590, GestionJeu.ressourceOR);
+		Assert.Equal(2, GestionJeu.BuildBat);
 	}
 
 	[Fact]
@@ -89,15 +93,15 @@ public class NiveauTests {
 		Assert.Equal("QG", Jeu.Texte("BatimentName"));
 		Jeu.Faire("click GestionJeu deleteBatiment", "click GestionJeu FermerInfoBatiment", "wait 0.3");
 		Assert.False(Jeu.Actif("QGCanvas"));
-		Assert.Equal(2, GestionJeu.nbBatimentEquipe1);
+		Assert.Equal(3, GestionJeu.nbBatimentEquipe1);
 		Jeu.Faire("click "+Jeu.Batiment(1).name+" OnMouseDown", "wait 0.3");
 		Assert.True(Jeu.Actif("BatimentCanvas"));
 		Assert.Equal("HUTE", Jeu.Texte("BatimentName"));
 		Jeu.Faire("click GestionJeu deleteBatiment", "wait 0.1");
 		Assert.Null(Jeu.Batiment(1));
-		Assert.Equal(1, GestionJeu.nbBatimentEquipe1);
+		Assert.Equal(2, GestionJeu.nbBatimentEquipe1);
 		Assert.Equal(5, GestionJeu.nbPersoMaxi);
-		Assert.Single(GestionJeu.Equipe1New);
+		Assert.Equal(2, GestionJeu.Equipe1New.Count);
 	}
 
 	[Fact]
@@ -170,7 +174,7 @@ public class NiveauTests {
 		Jeu.Faire("click GestionJeu FermerWIN");
 		Assert.False(Jeu.Actif("MenuWIN"));
 		Jeu.Niveau1();
-		Jeu.Batiment(-1).vie = Jeu.Batiment(1).vie = -1;
+		Jeu.Tous<ControlBatimentHandler>().ForEach(b => b.vie = -1);
 		Jeu.Attendre(1.3f);
 		Assert.True(Jeu.Actif("MenuLOST"));
 		Jeu.Faire("click GestionJeu FermerLOST");
@@ -195,7 +199,7 @@ public class NiveauTests {
 		Jeu.Niveau1();
 		ControlObjHandler peon = Jeu.Unite(Jeu.Partie().peon, 1, 90, 12);
 		Jeu.Attendre(5);
-		Assert.Matches("^FPS:29 Low:29 Moy:29 /Equipe1:3Equipe2:3 ", GameObject.Find("GestionJeu").GetComponent<GUIText>().text);
+		Assert.Matches("^FPS:29 Low:29 Moy:29 /Equipe1:4Equipe2:3 ", GameObject.Find("GestionJeu").GetComponent<GUIText>().text);
 		Assert.True(peon.transform.FindChild("Ombre").gameObject.activeSelf);
 		Jeu.Faire("click GestionJeu GestionOmbre", "wait 0.2");
 		Assert.False(peon.transform.FindChild("Ombre").gameObject.activeSelf);
