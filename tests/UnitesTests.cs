@@ -34,7 +34,7 @@ public class UnitesTests {
 		Assert.True(Jeu.AttendreQue(() => guerrier.adversaire.gameObjectRTS != null, 10));
 		Assert.Equal(2, guerrier.adversaire.gameObjectRTS.GetComponent<ControlObjHandler>().numeroEquipe);
 		ControlObjHandler loin = Jeu.Unite(jeu.warrior, 1, 90, 12);
-		int id = int.Parse(loin.name.Substring("Player1".Length));
+		int id = loin.GetInstanceID();
 		Assert.True(Jeu.AttendreQue(() => { lock(GestionJeu.listReponse) return GestionJeu.listReponse.Exists(r => r.ID == id); }));
 		Jeu.Attendre(0.1f);
 		Assert.Null(loin.adversaire.gameObjectRTS);
