@@ -14,7 +14,5 @@ public static class Program {
 			Console.WriteLine("> "+ligne);
 			Commandes.Executer(ligne, Console.Out);
 		}
-		// GestionJeu's search worker never ends by itself.
-		Environment.Exit(0);
 	}
 }

@@ -448,8 +448,8 @@ public class ControlObjHandler : MonoBehaviour
 	}
 	
 	/// <summary>
-	/// For a unit target, a dead target also takes the attacker out of Attack mode. Non-unit
-	/// targets are treated as active here.
+	/// For a unit target, a dead target also takes the attacker out of Attack mode. A building
+	/// target is active while its actif holds.
 	/// </summary>
 	public bool checkIfAdversaireActif(){
 		if(adversaire.type == 0){
@@ -462,7 +462,7 @@ public class ControlObjHandler : MonoBehaviour
 				return false;
 			}
 		}else{
-			if(adversaire.type == 0){
+			if(adversaire.gameObjectRTS.GetComponent<ControlBatimentHandler>() != null){
 				return adversaire.gameObjectRTS.GetComponent<ControlBatimentHandler>().actif;
 			}else{
 				return true;
@@ -547,6 +547,13 @@ public class ControlObjHandler : MonoBehaviour
 				if(typePerso != TypePerso.uniteVolante && typePerso != TypePerso.Helicoptere){
 					activerAgent();
 					adversaire.gameObjectRTS = obj;
+					if(obj.GetComponent<ControlObjHandler>() != null){
+						adversaire.type = 0;
+						adversaire.taille = 0;
+					}else{
+						adversaire.type = obj.GetComponent<ControlBatimentHandler>().typeObjet;
+						adversaire.taille = obj.GetComponent<ControlBatimentHandler>().tailleObjet;
+					}
 					if(agent.enabled && obj)
 						agent.SetDestination(obj.transform.position);
 					
@@ -830,10 +837,8 @@ public class ControlObjHandler : MonoBehaviour
 										if(ObjRessource.name.Equals("TriggerMine")){
 											
 											
-											// Vector2.Distance uses only x and y of these Vector3
-											// positions, so the height axis counts and the depth
-											// axis (z) does not.
-											if(Vector2.Distance(ObjRessource.position,myTransform.position) < 8f){
+											// The distance on the ground: x and z.
+											if(Vector2.Distance(new Vector2(ObjRessource.position.x,ObjRessource.position.z),new Vector2(myTransform.position.x,myTransform.position.z)) < 8f){
 												if(StoredData.tutorial == 3){
 													StoredData.tutorial = 4;
 												}
@@ -873,7 +878,7 @@ public class ControlObjHandler : MonoBehaviour
 									desactiverAgent();
 								}
 							}
-							if(dtAction > 3 && Vector2.Distance(ObjRessource.position,myTransform.position) < 8 && ObjRessource.GetComponent<GestionMine>().nbDedans==0){
+							if(dtAction > 3 && Vector2.Distance(new Vector2(ObjRessource.position.x,ObjRessource.position.z),new Vector2(myTransform.position.x,myTransform.position.z)) < 8 && ObjRessource.GetComponent<GestionMine>().nbDedans==0){
 								EntrerMine();
 								mode = Mode.Idle;
 							}
@@ -1098,8 +1103,9 @@ public class ControlObjHandler : MonoBehaviour
 										myTransform.LookAt(adversaire.gameObjectRTS.transform.position);
 										// The Mage fires at most every 3 s, and only once its
 										// spellcast clip has passed 2 s, so the projectile leaves
-										// with the gesture.
-										if(lastAttackDonnee > 3 && animation["Orc_Spellcast"].time > 2)
+										// with the gesture; away from the camera, with its
+										// animation off, it fires at once.
+										if(lastAttackDonnee > 3 && (!animation.enabled || animation["Orc_Spellcast"].time > 2))
 										{
 											lastAttackDonnee = 0;
 											
@@ -1152,8 +1158,9 @@ public class ControlObjHandler : MonoBehaviour
 										lastAttackDonnee += dt;
 										myTransform.LookAt(adversaire.gameObjectRTS.transform.position);
 										// Archers shoot at most once a second, and only once the
-										// shoot clip has played past 1 s.
-										if(lastAttackDonnee > 1 && animation["Orc_Shoot"].time > 1)
+										// shoot clip has played past 1 s, or at once while their
+										// animation is off away from the camera.
+										if(lastAttackDonnee > 1 && (!animation.enabled || animation["Orc_Shoot"].time > 1))
 										{
 											lastAttackDonnee = 0;
 											

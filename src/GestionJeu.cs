@@ -252,13 +252,17 @@ public class GestionJeu : MonoBehaviour {
 			temp.ID				= ID;
 			temp.position		= position;
 			temp.actif			= true;
-			Equipe1New.Add (temp);
+			lock(Equipe1New) {
+				Equipe1New.Add (temp);
+			}
 		} else if (numEquipe == 2) {
 			Equipe temp 		= new Equipe ();
 			temp.ID				= ID;
 			temp.position		= position;
 			temp.actif			= true;
-			Equipe2New.Add (temp);
+			lock(Equipe2New) {
+				Equipe2New.Add (temp);
+			}
 		}
 	}
 	
@@ -266,17 +270,21 @@ public class GestionJeu : MonoBehaviour {
 	public static void refreshTeam(int numEquipe, int ID, Vector3 position){
 		
 		if (numEquipe == 1) {
-			for (int i=0; i<Equipe1New.Count; i++) {
-				if (Equipe1New [i].ID == ID) {
-					Equipe1New [i].position	= position;
-					break;
+			lock(Equipe1New) {
+				for (int i=0; i<Equipe1New.Count; i++) {
+					if (Equipe1New [i].ID == ID) {
+						Equipe1New [i].position	= position;
+						break;
+					}
 				}
 			}
 		} else if (numEquipe == 2) {
-			for (int i=0; i<Equipe2New.Count; i++) {
-				if (Equipe2New [i].ID == ID) {
-					Equipe2New [i].position	= position;
-					break;
+			lock(Equipe2New) {
+				for (int i=0; i<Equipe2New.Count; i++) {
+					if (Equipe2New [i].ID == ID) {
+						Equipe2New [i].position	= position;
+						break;
+					}
 				}
 			}
 		}
@@ -337,28 +345,32 @@ public class GestionJeu : MonoBehaviour {
 	public static void deleteFromTeam(int numEquipe, int ID, Vector3 position){
 		int i = 0;
 		if (numEquipe == 1) {
-			for (i=0; i<Equipe1New.Count; i++) {
-				if (Equipe1New [i].ID == ID) {
-					break;
+			lock(Equipe1New) {
+				for (i=0; i<Equipe1New.Count; i++) {
+					if (Equipe1New [i].ID == ID) {
+						break;
+					}
 				}
-			}
-			try{
-				Equipe1New.RemoveAt(i);
-			}
-			catch (System.Exception Ex){
-				
+				try{
+					Equipe1New.RemoveAt(i);
+				}
+				catch (System.Exception Ex){
+					
+				}
 			}
 		} else if (numEquipe == 2) {
-			for (i=0; i<Equipe2New.Count; i++) {
-				if (Equipe2New [i].ID == ID) {
-					break;
+			lock(Equipe2New) {
+				for (i=0; i<Equipe2New.Count; i++) {
+					if (Equipe2New [i].ID == ID) {
+						break;
+					}
 				}
-			}
-			try{
-				Equipe2New.RemoveAt(i);
-			}
-			catch (System.Exception Ex){
-				
+				try{
+					Equipe2New.RemoveAt(i);
+				}
+				catch (System.Exception Ex){
+					
+				}
 			}
 			
 		}
@@ -818,7 +830,14 @@ public class GestionJeu : MonoBehaviour {
 		}
 
         _t1 = new Thread(new ThreadStart(ThreadFunction));
+        _t1.IsBackground = true;
         _t1.Start();
+	}
+
+	// A level load or the end of the game stops this level's search worker before the next one starts.
+	void OnDestroy(){
+		threadActif = false;
+		_t1.Join();
 	}
 	
 	public static void gestionGameObject_disable(GameObject tmp){
@@ -942,17 +961,18 @@ public class GestionJeu : MonoBehaviour {
 	private System.String message = System.String.Empty;
 
 	private bool init		= true;
+	private volatile bool threadActif = true;
 
 	/// <summary>
 	/// Background worker. It serves the oldest proximity request, writes or overwrites the reply
 	/// for that ID, then dequeues it. It sleeps threadTiming ms after work and 50 ms when idle. The
-	/// loop never exits, and exceptions are kept in message so the thread keeps running.
+	/// loop runs until OnDestroy, and exceptions are kept in message so the thread keeps running.
 	/// </summary>
 	private void ThreadFunction()
 	{
 
 		System.Random rnd = new System.Random();
-	  while (true)
+	  while (threadActif)
 	  {
 		
 		try{
@@ -961,12 +981,20 @@ public class GestionJeu : MonoBehaviour {
 		  // level.
 		  if(init == true){
 				init = false;
-				listDemande.Clear();
-				listReponse.Clear();
+				lock(listDemande) {
+					listDemande.Clear();
+				}
+				lock(listReponse) {
+					listReponse.Clear();
+				}
 			}
 			nbBoucleThread ++;
 			
 			if(listDemande.Count>0){
+				Demande demande;
+				lock(listDemande) {
+					demande = listDemande[0];
+				}
 				numeroObj = -1;
 				nbThreadTraite++;
 				nbDemande--;
@@ -975,34 +1003,38 @@ public class GestionJeu : MonoBehaviour {
 				
 				threadVector	= new Vector3();
 				// Team-1 requesters search team 2; any other team number searches team 1.
-				if(listDemande[0].numEquipe == 1){
-					for (int i=0; i<Equipe2New.Count; i++) {
-						if(Equipe2New[i].actif==true){
-							threadDistanceTmp = Vector3.Distance(Equipe2New[i].position,listDemande[0].position);
-							// Each closer candidate is accepted with about 50% chance, so the
-							// chosen target is a random near enemy rather than strictly the
-							// nearest. numeroObj stays -1 when none is accepted.
-							if (threadDistanceTmp < threadDistance && rnd.Next(0, 100)<50) {
-								threadDistance = threadDistanceTmp;
-								threadVector					  = Equipe2New[i].position;
-								numeroObj = Equipe2New[i].ID;
+				if(demande.numEquipe == 1){
+					lock(Equipe2New) {
+						for (int i=0; i<Equipe2New.Count; i++) {
+							if(Equipe2New[i].actif==true){
+								threadDistanceTmp = Vector3.Distance(Equipe2New[i].position,demande.position);
+								// Each closer candidate is accepted with about 50% chance, so the
+								// chosen target is a random near enemy rather than strictly the
+								// nearest. numeroObj stays -1 when none is accepted.
+								if (threadDistanceTmp < threadDistance && rnd.Next(0, 100)<50) {
+									threadDistance = threadDistanceTmp;
+									threadVector					  = Equipe2New[i].position;
+									numeroObj = Equipe2New[i].ID;
+								}
 							}
+						
+						
 						}
-						
-						
 					}
 				} else {
-					for (int i=0; i<Equipe1New.Count; i++) {
-						if(Equipe1New[i].actif==true){
-							threadDistanceTmp = Vector3.Distance(Equipe1New[i].position,listDemande[0].position);
-							if (threadDistanceTmp < threadDistance && rnd.Next(0, 100)<50) {
-								threadDistance = threadDistanceTmp;
-								threadVector					  = Equipe1New[i].position;
-								numeroObj = Equipe1New[i].ID;
+					lock(Equipe1New) {
+						for (int i=0; i<Equipe1New.Count; i++) {
+							if(Equipe1New[i].actif==true){
+								threadDistanceTmp = Vector3.Distance(Equipe1New[i].position,demande.position);
+								if (threadDistanceTmp < threadDistance && rnd.Next(0, 100)<50) {
+									threadDistance = threadDistanceTmp;
+									threadVector					  = Equipe1New[i].position;
+									numeroObj = Equipe1New[i].ID;
+								}
 							}
+						
+						
 						}
-						
-						
 					}
 				}
 				
@@ -1011,7 +1043,7 @@ public class GestionJeu : MonoBehaviour {
 				int indice 				= -1;
 				lock(listReponse) {
 					for (int i=0; i<listReponse.Count; i++) {
-						if(listReponse[i].ID ==listDemande[0].ID){
+						if(listReponse[i].ID ==demande.ID){
 							indice  = i;
 							break;
 						}
@@ -1021,18 +1053,18 @@ public class GestionJeu : MonoBehaviour {
 					if(indice >-1){
 						listReponse[indice].numeroAdversaire		= numeroObj;	
 						listReponse[indice].position				= threadVector;
-						listReponse[indice].ID				= listDemande[0].ID;
+						listReponse[indice].ID				= demande.ID;
 					} else {
 						Reponse temp				= new Reponse();
 						temp.numeroAdversaire		= numeroObj;	
 						temp.position				= threadVector;
-						temp.ID				= listDemande[0].ID;
+						temp.ID				= demande.ID;
 						listReponse.Add(temp);
 					}
 				}
 				
 				lock(listDemande) {
-					listDemande.RemoveAt(0);
+					listDemande.Remove(demande);
 				}
 				
 				if(threadTiming>0){

@@ -1,4 +1,6 @@
 using System.IO;
+using System.Reflection;
+using System.Threading;
 using UnityEngine;
 using UnityEngine.StandIn;
 using Xunit;
@@ -130,8 +132,10 @@ public class NiveauTests {
 		Jeu.Faire("click GestionJeu ExitMenuPause", "wait 0.1");
 		Assert.False(Jeu.Actif("MenuPause"));
 		Assert.True(Time.timeSinceLevelLoad > temps);
+		Thread chercheur = (Thread)typeof(GestionJeu).GetField("_t1", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
 		Jeu.Faire("click GestionJeu Pause", "click GestionJeu ReturnToMenu", "wait 0.2");
 		Assert.Equal("Menu", Application.loadedLevelName);
+		Assert.False(chercheur.IsAlive);
 		Jeu.Faire("click Loading loadLevel1", "wait 0.2", "click GestionJeu Pause", "key Escape");
 		Assert.Equal("Menu", Application.loadedLevelName);
 		Jeu.Faire("wait 0.2", "click Loading loadLevel1", "wait 0.2");

@@ -46,6 +46,12 @@ public class UnitesTests {
 		Jeu.Faire("click "+guerrier.name+" allerVers 100,0,30", "wait 4");
 		Assert.Equal(Mode.Idle, guerrier.mode);
 		Assert.InRange(Vector3.Distance(guerrier.transform.position, new Vector3(100, 0, 30)), 0, 2);
+		ControlBatimentHandler camp = new GameObject("Camp").AddComponent<ControlBatimentHandler>();
+		camp.numeroEquipe = 2;
+		camp.transform.position = new Vector3(100, 0, 45);
+		Jeu.Attendre(0.034f);
+		Jeu.Faire("click "+guerrier.name+" allerSurEnemy "+camp.name, "wait 2.5");
+		Assert.True(camp.vie < 500);
 		ControlObjHandler cible = ennemi();
 		Jeu.Faire("click "+guerrier.name+" allerSurEnemy "+cible.name, "wait 9");
 		Assert.Equal(Mode.Attack, guerrier.mode);
@@ -75,6 +81,11 @@ public class UnitesTests {
 			Assert.True(Jeu.AttendreQue(() => GameObject.Find("Fleche(Clone)") != null));
 			Assert.True(u.animation[clip].time > (clip == "Orc_Shoot" ? 1 : 2));
 		}
+		// Behind the camera, with its animation off.
+		ControlObjHandler cache = unite(j => j.archer, 100, -45);
+		cache.allerSurEnemy(seul(100, -10).gameObject);
+		Assert.True(Jeu.AttendreQue(() => GameObject.Find("Fleche(Clone)") != null));
+		Assert.False(cache.animation.enabled);
 
 		ControlObjHandler kaz = unite(j => j.kaz, 100, 70);
 		kaz.allerSurEnemy(seul(100, 80).gameObject);
