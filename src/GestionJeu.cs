@@ -95,7 +95,7 @@ public class GestionJeu : MonoBehaviour {
 	static double nbBoucleThread 						= 0;
 	static double nbThreadTraite 						= 0;
 	
-    private static Thread _t1;
+    private static Thread threadRecherche;
 	
 	static float threadDistance     					= 99999;
 	static float threadDistance2    					= 99999;
@@ -829,15 +829,15 @@ public class GestionJeu : MonoBehaviour {
 			listArbres.Add(tempArray[i].transform);
 		}
 
-        _t1 = new Thread(new ThreadStart(ThreadFunction));
-        _t1.IsBackground = true;
-        _t1.Start();
+        threadRecherche = new Thread(new ThreadStart(ThreadFunction));
+        threadRecherche.IsBackground = true;
+        threadRecherche.Start();
 	}
 
 	// A level load or the end of the game stops this level's search worker before the next one starts.
 	void OnDestroy(){
 		threadActif = false;
-		_t1.Join();
+		threadRecherche.Join();
 	}
 	
 	public static void gestionGameObject_disable(GameObject tmp){

@@ -132,7 +132,7 @@ public class NiveauTests {
 		Jeu.Faire("click GestionJeu ExitMenuPause", "wait 0.1");
 		Assert.False(Jeu.Actif("MenuPause"));
 		Assert.True(Time.timeSinceLevelLoad > temps);
-		Thread chercheur = (Thread)typeof(GestionJeu).GetField("_t1", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+		Thread chercheur = (Thread)typeof(GestionJeu).GetField("threadRecherche", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
 		Jeu.Faire("click GestionJeu Pause", "click GestionJeu ReturnToMenu", "wait 0.2");
 		Assert.Equal("Menu", Application.loadedLevelName);
 		Assert.False(chercheur.IsAlive);
