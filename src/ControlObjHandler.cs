@@ -305,7 +305,7 @@ public class ControlObjHandler : MonoBehaviour
 		dt = 0;
 		dtAction = 0;
 		recupRessourceTime = -1;
-		mode = 0;
+		mode = Mode.Idle;
 		threadVector = new Vector3(100000, 100000, 100000);
 		threadPosition = new Vector3(100000, 100000, 100000);
 		positionDemande = new Vector3(100000, 100000, 100000);
@@ -792,7 +792,7 @@ public class ControlObjHandler : MonoBehaviour
 							}
 						}
 						
-						if(mode == 0)
+						if(mode == Mode.Idle)
 						{
 							if(typePerso != TypePerso.uniteVolante && typePerso != TypePerso.Helicoptere){
 								// While idle, a selected unit keeps its NavMeshAgent so it can
