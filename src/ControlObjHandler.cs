@@ -342,7 +342,7 @@ public class ControlObjHandler : MonoBehaviour
 		}
 
 		if(typePerso != TypePerso.uniteVolante && typePerso != TypePerso.Helicoptere){
-			((NavMeshAgent)gameObject.GetComponent("NavMeshAgent")).enabled = true;
+			gameObject.GetComponent<NavMeshAgent>().enabled = true;
 		}
 		// Newly made team 1 units are lined up in rows. X grows by 7 until it passes 125, then
 		// resets to 65 with Z moved down by 5. After Z drops below 15 it wraps back to 61.
@@ -409,8 +409,8 @@ public class ControlObjHandler : MonoBehaviour
 			}
 		}
 		if(typePerso != TypePerso.uniteVolante && typePerso != TypePerso.Helicoptere){
-			((NavMeshAgent)gameObject.GetComponent("NavMeshAgent")).enabled = false;
-			((NavMeshObstacle)gameObject.GetComponent("NavMeshObstacle")).enabled = false;
+			gameObject.GetComponent<NavMeshAgent>().enabled = false;
+			gameObject.GetComponent<NavMeshObstacle>().enabled = false;
 		}
 		collider.enabled = false;
 		if(transform.FindChild("Ombre") != null && typePerso != TypePerso.uniteVolante){
@@ -1310,8 +1310,7 @@ public class ControlObjHandler : MonoBehaviour
 
 	public GridGenerator.GridSquare getMovePathTile()
 	{
-		GridGenerator.GridSquare tile = pathTiles[indexMovetoCount];
-		return tile;
+		return pathTiles[indexMovetoCount];
 	}
 
 	public bool Moveable
