@@ -896,7 +896,7 @@ public class GestionJeu : MonoBehaviour {
 				return tempReturn; 
 			}
 		} catch (System.Exception ex){
-			DebugConsole.Log(""+ex.Message);
+			DebugConsole.Log(ex.Message);
 		}
 		
 		return null;
@@ -1078,7 +1078,7 @@ public class GestionJeu : MonoBehaviour {
 		
 		}
 		catch (System.Exception Ex){
-			message=System.String.Empty+Ex.Message+"***"+Ex.StackTrace;
+			message=Ex.Message+"***"+Ex.StackTrace;
 		}
        
 	  }
@@ -1371,7 +1371,7 @@ public class GestionJeu : MonoBehaviour {
 				nbEquipe1 					= Equipe1New.Count;
 				nbEquipe2 					= Equipe2New.Count;
 			} catch (System.Exception Ex){
-				DebugConsole.Log(""+Ex.Message+""+Ex.StackTrace);
+				DebugConsole.Log(Ex.Message+Ex.StackTrace);
 			}
 			
 			if (afficherStat){
