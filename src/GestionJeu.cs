@@ -797,9 +797,9 @@ public class GestionJeu : MonoBehaviour {
 		Physics.IgnoreLayerCollision (11,11,true);
 		Physics.IgnoreLayerCollision (10,11,true);
 		
-		// A very high target lets the frame rate run uncapped; -1 keeps the screen from sleeping.
+		// A very high target lets the frame rate run uncapped.
 		Application.targetFrameRate=10000;
-		Screen.sleepTimeout = -1;
+		Screen.sleepTimeout = SleepTimeout.NeverSleep;
 		myTransform 									= transform;
 		guiText.enabled									= true;
 		guiText.fontSize								= Screen.width/40;
