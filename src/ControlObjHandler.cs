@@ -448,7 +448,7 @@ public class ControlObjHandler : MonoBehaviour
 	}
 	
 	/// <summary>
-	/// For a unit target, a dead target also takes the attacker out of Attack mode. A building
+	/// A dead target, unit or building, also takes the attacker out of Attack mode. A building
 	/// target is active while its actif holds.
 	/// </summary>
 	public bool checkIfAdversaireActif(){
@@ -463,6 +463,9 @@ public class ControlObjHandler : MonoBehaviour
 			}
 		}else{
 			if(adversaire.gameObjectRTS.GetComponent<ControlBatimentHandler>() != null){
+				if(!adversaire.gameObjectRTS.GetComponent<ControlBatimentHandler>().actif && mode == Mode.Attack){
+					mode = Mode.Idle;
+				}
 				return adversaire.gameObjectRTS.GetComponent<ControlBatimentHandler>().actif;
 			}else{
 				return true;

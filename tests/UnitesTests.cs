@@ -52,6 +52,10 @@ public class UnitesTests {
 		Jeu.Attendre(0.034f);
 		Jeu.Faire("click "+guerrier.name+" allerSurEnemy "+camp.name, "wait 2.5");
 		Assert.True(camp.vie < 500);
+		Assert.Equal(Mode.Attack, guerrier.mode);
+		camp.vie = -1;
+		Jeu.Attendre(0.5f);
+		Assert.NotEqual(Mode.Attack, guerrier.mode);
 		ControlObjHandler cible = ennemi();
 		Jeu.Faire("click "+guerrier.name+" allerSurEnemy "+cible.name, "wait 9");
 		Assert.Equal(Mode.Attack, guerrier.mode);

@@ -40,8 +40,7 @@ namespace UnityEngine.StandIn
 		/// Forgets the scene, the records, the time and the saved settings read so far.
 		public static void Reinitialiser()
 		{
-			foreach (GameObject g in objets) g.detruit = true;
-			objets.Clear();
+			foreach (GameObject g in objets.ToArray()) if (g.transform.parent == null) Detruire(g);
 			aDetruire.Clear();
 			routines.Clear();
 			journal.Clear();
