@@ -30,9 +30,10 @@ public class UnitesTests {
 	[Fact]
 	public void UneUniteProcheDUnEnnemiLePrendPourCible () {
 		ControlObjHandler guerrier = unite(j => j.warrior, 90, 12);
-		Jeu.Faire("click "+guerrier.name+" allerVers 150,0,40");
+		ControlObjHandler cible = seul(130, 20);
+		Jeu.Faire("click "+guerrier.name+" allerVers 120,0,20");
 		Assert.True(Jeu.AttendreQue(() => guerrier.adversaire.gameObjectRTS != null, 10));
-		Assert.Equal(2, guerrier.adversaire.gameObjectRTS.GetComponent<ControlObjHandler>().numeroEquipe);
+		Assert.Same(cible.gameObject, guerrier.adversaire.gameObjectRTS);
 		ControlObjHandler loin = Jeu.Unite(jeu.warrior, 1, 90, 12);
 		int id = loin.GetInstanceID();
 		Assert.True(Jeu.AttendreQue(() => { lock(GestionJeu.listReponse) return GestionJeu.listReponse.Exists(r => r.ID == id); }));
